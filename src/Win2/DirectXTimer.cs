@@ -1,0 +1,10 @@
+public enum DirectXTimer
+{
+	Reset = 0,
+	Start = 1,
+	Stop = 2,
+	Advance = 3,
+	GetAbsoluteTime = 4,
+	GetApplicationTime = 5,
+	GetElapsedTime = 6
+}

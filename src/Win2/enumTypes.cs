@@ -1,0 +1,16 @@
+using System;
+
+namespace Win2
+{
+	[Serializable] 
+	public enum ChessType {	CARRIAGE = 0, 
+							HORSE, 
+							PAO,
+							ELEPHANT,
+							GUARD,
+							SOLDIER,
+							KING,
+							UNDEFINED=-1};
+
+
+}
