@@ -202,8 +202,8 @@ namespace Win2
 			NewGame();
 		}
 
-		string XfileDir = "Xfiles\\";
-		string tilesDir = "Tiles\\";
+		string XfileDir = "Xfiles/";
+		string tilesDir = "Tiles/";
 
 		private void LoadAllPieceBmps()
 		{
@@ -227,7 +227,7 @@ namespace Win2
 
 			for (int i = 0; i<bitmaps.Length; i++)
 			{
-				bitmaps[i] = (Bitmap) System.Drawing.Image.FromFile("bitmaps\\" + names[i] + ".bmp" );
+				bitmaps[i] = (Bitmap) System.Drawing.Image.FromFile("bitmaps/" + names[i] + ".bmp" );
 			}
 		}
 

@@ -41,11 +41,11 @@ namespace Win2
 					
 					try{
 						fileinfo = new System.IO.FileInfo(
-							fileinfo.DirectoryName + "\\" + mtrl[i].TextureFilename);
+							fileinfo.DirectoryName + "/" + mtrl[i].TextureFilename);
 						if(fileinfo.Exists) {
 							meshTextures[i] = TextureLoader.FromFile(
 								device, 
-								fileinfo.DirectoryName + "\\" + 
+								fileinfo.DirectoryName + "/" + 
 								mtrl[i].TextureFilename);
 						}
 					}

@@ -12,5 +12,9 @@ namespace Win2
 							KING,
 							UNDEFINED=-1};
 
+	public class TypeNames
+	{
+		public static string[] data = { "CARRIAGE", "HORSE", "PAO", "ELEPHANT", "GUARD", "SOLDIER", "KING" };
+	}
 
 }
