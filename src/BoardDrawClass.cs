@@ -40,7 +40,7 @@ namespace Win2
 		public MeshedChessPiece oppPiece = null;
 
 		Bitmap[] bitmaps= new Bitmap[14];
-		private BoardClass board;
+		public BoardClass board;
 
 
 		ChessList blkPieces;
