@@ -122,8 +122,8 @@ namespace Win2
 		{
 			if(moves.MoveCount>1)
 			{
-				blkPieces = ((Move)moves[moves.MoveCount-2]).blkpieces;
-				redPieces = ((Move)moves[moves.MoveCount-2]).redpieces;
+				blkPieces = new ChessList(((Move)moves[moves.MoveCount-2]).blkpieces);
+				redPieces = new ChessList(((Move)moves[moves.MoveCount-2]).redpieces);
 				foreach(ChessPiece p in blkPieces)
 				{
 					p.isHide = false;

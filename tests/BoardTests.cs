@@ -130,4 +130,27 @@ public class BoardTests
 		ChessPiece black = game.board[7, 9];
 		Assert.Equal(-1, game.TouchAt(new Vector3(black.x, 50, black.z), new Vector3(0, -1, 0)));
 	}
+
+	static string Position(BoardClass board)
+	{
+		string s = "";
+		for(int col=0; col<9; col++)
+			for(int row=0; row<10; row++)
+				s += board[col, row] == null ? "." : board[col, row].getTypeName() + board[col, row].isBlk();
+		return s;
+	}
+
+	[Fact]
+	public void TakeBackAfterTheGameWentOnRestoresThePositionBeforeTheLastMove()
+	{
+		GameFormTests.Window game = GameFormTests.NewWindow();
+		game.Move(4, 3, 4, 4);
+		string before = Position(game.board.board);
+		game.Move(0, 3, 0, 4);
+		game.board.DoTakeBack();
+		Assert.Equal(before, Position(game.board.board));
+		game.Move(2, 3, 2, 4);
+		game.board.DoTakeBack();
+		Assert.Equal(before, Position(game.board.board));
+	}
 }

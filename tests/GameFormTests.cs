@@ -40,6 +40,14 @@ public class GameFormTests
 			OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
 		}
 
+		// the user's move from square to square, and the computer's reply
+		public void Move(int col, int row, int toCol, int toRow)
+		{
+			Click(AtPiece(col, row));
+			Click(AtSquare(toCol, toRow));
+			Play();
+		}
+
 		// renders until the move shown and the computer's reply are over
 		public void Play()
 		{
@@ -132,9 +140,7 @@ public class GameFormTests
 		Assert.Same(game.topMenu, game.menu);
 		game.Click(game.AtSquare(4, 4));
 		game.Play();
-		game.Click(game.AtPiece(0, 3));
-		game.Click(game.AtSquare(0, 4));
-		game.Play();
+		game.Move(0, 3, 0, 4);
 		game.Click(Item(1));	// Take Back
 		Assert.True(game.board.board[4, 4].isRed());
 		Assert.NotNull(game.board.board[0, 3]);
