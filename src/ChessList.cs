@@ -87,6 +87,7 @@ namespace Win2
 		public void removeAll()
 		{
 			List.Clear();
+			MoveCount = 0;
 		}		
 
 		public bool removeElement(object O)

@@ -152,5 +152,10 @@ public class BoardTests
 		game.Move(2, 3, 2, 4);
 		game.board.DoTakeBack();
 		Assert.Equal(before, Position(game.board.board));
+
+		MoveList moves = new MoveList();
+		moves.addElement(new Move(1, new ChessList(), new ChessList()));
+		moves.removeAll();
+		Assert.Equal(0, moves.MoveCount);
 	}
 }
