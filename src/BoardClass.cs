@@ -278,16 +278,16 @@ namespace Win2
 			switch(toMove.type) {
 				case ChessType.PAO:
 					if(aMove.toCol == 4 && aMove.fromCol != 4) {
-						toMove.Value += 20;
+						if(doMove) toMove.Value += 20;
 						Score += 20;
 					} else if(aMove.fromCol == 4 && aMove.toCol != 4) {
-						toMove.Value -= 20;
+						if(doMove) toMove.Value -= 20;
 						Score -= 20;
 					}
 					break;
 				case ChessType.HORSE:
 					if(movingCnt <7 && aMove.fromRow == 9 && aMove.toRow == 7) {
-						toMove.Value += 9 * whoseTurn * (aMove.toCol - aMove.fromCol);
+						if(doMove) toMove.Value += 9 * whoseTurn * (aMove.toCol - aMove.fromCol);
 						Score += 9 * whoseTurn * (aMove.toCol - toMove.col);
 
 					} 
@@ -295,11 +295,11 @@ namespace Win2
 				case ChessType.SOLDIER:
 					if(toMove.isBlk() && aMove.toCol == 0 &&
 						!toMove.isBlk() && aMove.toCol == 9) {
-						toMove.Value -=8;
+						if(doMove) toMove.Value -=8;
 						Score -= 8;
 					}
 						else {
-						toMove.Value += 3 * Math.Abs(aMove.toCol - aMove.fromCol);
+						if(doMove) toMove.Value += 3 * Math.Abs(aMove.toCol - aMove.fromCol);
 						Score += 3 * Math.Abs(aMove.toCol-aMove.fromCol);
 					}
 					break;

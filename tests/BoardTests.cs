@@ -106,7 +106,11 @@ public class BoardTests
 					(b[col, row].isBlk() ? blk : red).addElement(b[col, row]);
 		BoardClass board = new BoardClass(9, 10, blk, red);
 		ChessPiece horse = board[1, 9];
+		ChessPiece pao = board[1, 2];
+		int value = pao.Value;
 
+		Assert.Equal(20, board.evaluationNmove(new moveFromTo(1, 2, 4, 2), false));
+		Assert.Equal(value, pao.Value);	// only weighed, not made
 		Assert.Equal(650, board.evaluationNmove(new moveFromTo(1, 2, 1, 9), false));
 		Assert.Same(horse, board[1, 9]);
 		Assert.Equal(16, blk.Count);
