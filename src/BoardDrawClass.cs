@@ -156,7 +156,7 @@ namespace Win2
 				{
 					for(int j=0; j<10; j++)
 					{
-						if(board[i,j]!=null && board[i,j].isRed() && board[i,j].Intersect2(V0,V))
+						if(board[i,j]!=null && board[i,j].isRed() && board[i,j].Intersect(V0,V))
 						{
 							if(board[touchCol,touchRow]!=null)
 								board[touchCol,touchRow].isFocusOn = false;

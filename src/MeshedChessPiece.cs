@@ -23,7 +23,7 @@ namespace Win2
 
 		}
 
-		public bool Intersect2(Vector3 V0, Vector3 V)
+		public bool Intersect(Vector3 V0, Vector3 V)
 		{
 	        IntersectInformation info_NearestHit = new IntersectInformation();
             IntersectInformation[] info_AllHits = new IntersectInformation[4];
