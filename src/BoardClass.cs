@@ -309,10 +309,7 @@ namespace Win2
 			}
 
 			if(takenPiece != null) {
-				Score += takenPiece.Value;;
-				if(takenPiece.type == ChessType.KING) {
-					whoseTurn = whoseTurn;
-				}
+				Score += takenPiece.Value;
 				if(doMove) {
 					if (takenPiece.isBlk()) {
 						blkPieces.removeElement(takenPiece);

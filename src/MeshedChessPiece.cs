@@ -7,7 +7,6 @@ namespace Win2
 {
 	public class MeshedChessPiece: ChessPiece
 	{
-		private string meshFile;
 		private MeshClass PieceMesh;
 		private Bitmap bitmap;
 		private Microsoft.DirectX.Direct3D.Texture pieceTex;
@@ -16,7 +15,6 @@ namespace Win2
 		public MeshedChessPiece(Microsoft.DirectX.Direct3D.Device device, MeshClass PieceMesh, Bitmap bitmap , ChessType type, int col, int row, int Value, bool isBlack, BoardDrawClass board):base(type, col, row, Value, isBlack, board)
 		{
 			this.device = device;
-			meshFile = meshFile;
 			this.PieceMesh = PieceMesh;
 			this.bitmap = bitmap;
 			pieceTex =  new Microsoft.DirectX.Direct3D.Texture(device, bitmap, Usage.SoftwareProcessing, Pool.Managed);		
