@@ -11,13 +11,13 @@ namespace Win2
 
 	public enum ChessScore
 	{
-		CARRIAGE = (int)100,
-		HORSE = (int)80,
-		PAO = (int)60,
-		ELEPHANT = (int)70,
-		GUARD = (int)30,
-		SOLDIER = (int)5,
-		KING = (int)250
+		CARRIAGE = 100,
+		HORSE = 80,
+		PAO = 60,
+		ELEPHANT = 70,
+		GUARD = 30,
+		SOLDIER = 5,
+		KING = 250
 	}
 
 	public class BoardDrawClass
@@ -89,7 +89,7 @@ namespace Win2
 			{
 				for(int j=0; j<height; j++)
 				{
-					Bitmap bitmap = (Bitmap)TileMap.Clone(new RectangleF(i*BM_WSize, j*BM_HSize, BM_WSize,BM_HSize), TileMap.PixelFormat);
+					Bitmap bitmap = TileMap.Clone(new RectangleF(i*BM_WSize, j*BM_HSize, BM_WSize,BM_HSize), TileMap.PixelFormat);
 					tex_array[i,9-j] = new
 						Texture(device,bitmap,Usage.SoftwareProcessing,Pool.Managed);
 				}

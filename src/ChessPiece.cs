@@ -60,12 +60,12 @@ namespace Win2
 
 		public float colToX(int col)
 		{
-			return (float)col * 6 - centerx - 1;
+			return col * 6 - centerx - 1;
 		}
 
 		public float rowToY(int row)
 		{
-			return (float)row* 6 - centerz + 1;
+			return row * 6 - centerz + 1;
 		}
 
 		public string getTypeName()

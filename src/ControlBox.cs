@@ -20,7 +20,7 @@ namespace Win2
 		{
 			this.bx = bx; this.by = by; this.device = device;
 			gFont = new Microsoft.DirectX.Direct3D.Font(device, new System.Drawing.Font("Arial", 10, FontStyle.Bold | FontStyle.Underline));
-			t_h = (float) (Math.Abs (gFont.Description.Height));
+			t_h = Math.Abs (gFont.Description.Height);
 			t_w = t_h * 9 / 16;
 			for(int i=0; i<st.Length; ++i) {
 				pt[i].X += bx;

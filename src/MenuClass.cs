@@ -21,7 +21,7 @@ namespace Win2
 			this.menuTitle = menuTitle;
 			this.device = device;
 			gFont = new Microsoft.DirectX.Direct3D.Font(device, new System.Drawing.Font("Arial", 24, FontStyle.Bold | FontStyle.Italic));
-			t_h = (float) (Math.Abs (gFont.Description.Height));
+			t_h = Math.Abs (gFont.Description.Height);
 			t_w = t_h * 9 / 16;
 		}
 
