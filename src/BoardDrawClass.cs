@@ -442,8 +442,6 @@ namespace Win2
 
 		public bool isValidMove(int Col, int Row)
 		{
-			moveFromTo from_to = new moveFromTo(fromCol, fromRow, Col, Row);
-
 			if(board.isValidMove(board[fromCol,fromRow],Col,Row))
 			{
 				oppPiece = board[Col,Row];
@@ -567,8 +565,6 @@ namespace Win2
 			int value = 0;
 			int mark_parent = -1879048192; // 부모 level에서의 minMove 값의 최대값
 			moveFromTo bestMove=new moveFromTo();	//default constructor; default set to (0,0) 
-
-			Random r = new Random((int)(DateTime.Now.Ticks));
 
 			ChessList mySide = blkPieces;
 			ChessPiece myPiece;
