@@ -152,9 +152,9 @@ namespace Win2
 
 			if(!PieceClicked)
 			{
-				for(int i=0; i<9; i++)
+				for(int i=0; i<width; i++)
 				{
-					for(int j=0; j<10; j++)
+					for(int j=0; j<height; j++)
 					{
 						if(board[i,j]!=null && board[i,j].isRed() && board[i,j].Intersect(V0,V))
 						{
@@ -396,9 +396,9 @@ namespace Win2
 
 		void DrawPieces()
 		{
-			for(int i=0; i<9; i++)
+			for(int i=0; i<width; i++)
 			{
-				for(int j=0; j<10; j++)
+				for(int j=0; j<height; j++)
 				{
 					if(board[i,j]!=null && !board[i,j].isHide )
 						board[i,j].Draw();
