@@ -408,15 +408,15 @@ namespace Win2
 
 		bool IntersectSquare(Vector3 V0,Vector3 V,int i,int j)
 		{
-			IntersectInformation I = new IntersectInformation();
-			IntersectInformation[] Idata = new IntersectInformation[4];
+			IntersectInformation info_NearestHit = new IntersectInformation();
+			IntersectInformation[] info_AllHits = new IntersectInformation[4];
 
 			Matrix t = Matrix.Translation(-i*6+centerx, 0, -j*6+centerz);
 			V0.TransformCoordinate(t);
 			V.TransformNormal(t);
 
-			PieceMesh.mesh.Intersect(V0, V, out I, out Idata);
-			if(Idata.Length>0)
+			PieceMesh.mesh.Intersect(V0, V, out info_NearestHit, out info_AllHits);
+			if(info_AllHits.Length>0)
 				return true;
 			else return false;
 		}
